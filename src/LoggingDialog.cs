@@ -48,7 +48,6 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             resources.ApplyResources(this.btnOK, "btnOK");
             this.btnOK.Name = "btnOK";
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
@@ -127,8 +126,6 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
             this.Name = "LoggingDialog";
             this.ShowIcon = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
-            this.Load += new System.EventHandler(this.LoggingDialog_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LoggingDialog_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.optionSources)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.updownMaxFileSize)).EndInit();
             this.ResumeLayout(false);
@@ -138,7 +135,6 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
 
 		private IOMonitorSettings m_settings = null;
 		private string m_logFile = string.Empty;
-		private bool m_cancel = false;
 
 		internal LoggingDialog( IOMonitorSettings settings )
 		{
@@ -155,21 +151,10 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
 			updownMaxFileSize.Value = maxsize;
 		}
 
-		private void LoggingDialog_Load(object sender, System.EventArgs e)
-		{
-			m_cancel = false;
-		}
-
 		/// <summary>
-		/// btnOK's DialogResult closes the form even when validation fails; this veto keeps it
-		/// open, then resets the flag so Cancel can still close it.
+		/// The dialog closes with OK only when every check passes; a refused path returns early and
+		/// leaves it open.
 		/// </summary>
-		private void LoggingDialog_FormClosing(object sender, FormClosingEventArgs e)
-		{
-			e.Cancel = m_cancel;
-			m_cancel = false;
-		}
-
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			string path = txtFilePath.Text;
@@ -203,13 +188,11 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
 								"Creating Log File Directory",
 								MessageBoxButtons.OK,
 								MessageBoxIcon.Error);
-							m_cancel = true;
 							return;
 						}
 					}
 					else
 					{
-						m_cancel = true;
 						return;
 					}
 				}
@@ -221,7 +204,6 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Error,
 					MessageBoxDefaultButton.Button1);
-					m_cancel = true;
 				return;
 			}
 
@@ -249,13 +231,11 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
                             "Overwrite Existing File?",
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Error);
-                        m_cancel = true;
                         return;
                     }
                 }
                 else
                 {
-                    m_cancel = true;
                     return;
                 }
             }
@@ -264,6 +244,7 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
             m_logFile = txtFilePath.Text;
             // Megabytes to bytes: 10 MB becomes 10485760.
             m_settings.MaxLogFileSize = Convert.ToInt64(updownMaxFileSize.Value) * 1048576;
+            this.DialogResult = DialogResult.OK;
         }
 
         internal string LogFile

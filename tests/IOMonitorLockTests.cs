@@ -1,0 +1,29 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Agilent.TMFramework.InstrumentIO.Tracing
+{
+    public class IOMonitorLockTests
+    {
+        [Fact]
+        public void LockIsTakenOnceThenRefusedInThisProcessAndInIOMonitorStartedBeside()
+        {
+            Assert.True(IOMonitorLock.CreateIOMonitorLock());
+            Assert.False(IOMonitorLock.CreateIOMonitorLock());
+
+            ProcessStartInfo start = new ProcessStartInfo("mono", "IOMonitor.exe");
+            start.WorkingDirectory = Path.GetDirectoryName(typeof(IOMonitorLockTests).Assembly.Location);
+            start.UseShellExecute = false;
+            start.RedirectStandardError = true;
+            start.EnvironmentVariables["MONO_TRACE_LISTENER"] = "Console.Error";
+            using (Process second = Process.Start(start))
+            {
+                // The second IO Monitor logs the refusal, then waits on its message box.
+                string entry = second.StandardError.ReadLine();
+                second.Kill();
+                Assert.Equal("IOMonitorLock.CreateIOMonitorLock() caught IOMonitorLockException: IO Monitor is already running.", entry);
+            }
+        }
+    }
+}
