@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Agilent.TMFramework.InstrumentIO.Tracing
@@ -20,9 +21,11 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
             using (Process second = Process.Start(start))
             {
                 // The second IO Monitor logs the refusal, then waits on its message box.
-                string entry = second.StandardError.ReadLine();
+                Task<string> entry = second.StandardError.ReadLineAsync();
+                bool logged = entry.Wait(30000);
                 second.Kill();
-                Assert.Equal("IOMonitorLock.CreateIOMonitorLock() caught IOMonitorLockException: IO Monitor is already running.", entry);
+                Assert.True(logged);
+                Assert.Equal("IOMonitorLock.CreateIOMonitorLock() caught IOMonitorLockException: IO Monitor is already running.", entry.Result);
             }
         }
     }
