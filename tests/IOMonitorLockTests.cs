@@ -28,5 +28,12 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
                 Assert.Equal("IOMonitorLock.CreateIOMonitorLock() caught IOMonitorLockException: IO Monitor is already running.", entry.Result);
             }
         }
+
+        [Fact]
+        public void EventThatCannotBeMadeThrowsNkoServerException()
+        {
+            // A name longer than a file name may be.
+            Assert.Throws<NkoServerException>(() => new NkoEventHandle(false, false, @"Global\" + new string('x', 300), 0));
+        }
     }
 }
