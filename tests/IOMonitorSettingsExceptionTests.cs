@@ -9,7 +9,8 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
     {
         public static TheoryData<IOMonitorSettingsException, string> Cases()
         {
-            string fallback = IOMonitorStrings.IOMonitorSettingsExceptionMessageDefault;
+            // The strings resource's default.
+            string fallback = "There was an unspecified general error during the attempted use of an IOMonitor Client.";
             Exception inner = new InvalidOperationException("inner");
             return new TheoryData<IOMonitorSettingsException, string>
             {
@@ -27,8 +28,6 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
         [MemberData(nameof(Cases))]
         public void MessageIsTheTextOrTheDefaultAndSurvivesSerialization(IOMonitorSettingsException ex, string message)
         {
-            Assert.Equal("There was an unspecified general error during the attempted use of an IOMonitor Client.",
-                IOMonitorStrings.IOMonitorSettingsExceptionMessageDefault);
             Assert.Equal(message, ex.Message);
             BinaryFormatter formatter = new BinaryFormatter();
             using (MemoryStream stream = new MemoryStream())
