@@ -270,19 +270,21 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
 
         private void btnFileBrowse_Click(object sender, EventArgs e)
         {
-            SaveFileDialog _openFile = new SaveFileDialog();
-            _openFile.FileName = txtFilePath.Text;
-            _openFile.Filter = IOMonitorStrings.DlgMsgOpenFileFilter;
-            // The overwrite question is asked by btnOK_Click instead, so it is not asked twice.
-            _openFile.OverwritePrompt = false;
-            _openFile.Title = IOMonitorStrings.DlgMsgLogToFile;
-            // Throws if the saved log path has no backslash, since LastIndexOf returns -1.
-            _openFile.InitialDirectory = m_settings.LogFile.Substring(0, m_settings.LogFile.LastIndexOf("\\"));
-            _openFile.RestoreDirectory = true;
-            _openFile.ValidateNames = true;
-            if (_openFile.ShowDialog() == DialogResult.OK)
+            using (SaveFileDialog _openFile = new SaveFileDialog())
             {
-                txtFilePath.Text = _openFile.FileName;
+                _openFile.FileName = txtFilePath.Text;
+                _openFile.Filter = IOMonitorStrings.DlgMsgOpenFileFilter;
+                // The overwrite question is asked by btnOK_Click instead, so it is not asked twice.
+                _openFile.OverwritePrompt = false;
+                _openFile.Title = IOMonitorStrings.DlgMsgLogToFile;
+                // A saved log path with no backslash leaves InitialDirectory empty, the dialog's default.
+                _openFile.InitialDirectory = m_settings.LogFile.Substring(0, Math.Max(0, m_settings.LogFile.LastIndexOf("\\")));
+                _openFile.RestoreDirectory = true;
+                _openFile.ValidateNames = true;
+                if (_openFile.ShowDialog() == DialogResult.OK)
+                {
+                    txtFilePath.Text = _openFile.FileName;
+                }
             }
         }
     }

@@ -101,6 +101,14 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
             Assert.Equal(Path.Combine(s_folder, "chosen.xml"), chosen);
         }
 
+        [Fact]
+        public void BrowseOnALogFileWithNoBackslashOpensTheSaveDialog()
+        {
+            LoggingDialog dialog = new LoggingDialog(new IOMonitorSettings { LogFile = "IOMonitor.xml" });
+            Ui.Run(() => dialog.ShowDialog(), Ui.Click("btnFileBrowse"), Ui.Answer(IOMonitorStrings.DlgMsgLogToFile, DialogResult.Cancel),
+                Ui.Click("btnCancel"));
+        }
+
         [Theory]
         [InlineData(0L, 1)]
         [InlineData(15728639L, 14)]
