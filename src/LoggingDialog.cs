@@ -270,20 +270,20 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
 
         private void btnFileBrowse_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog _openFile = new SaveFileDialog())
+            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
             {
-                _openFile.FileName = txtFilePath.Text;
-                _openFile.Filter = IOMonitorStrings.DlgMsgOpenFileFilter;
+                saveFileDialog.FileName = txtFilePath.Text;
+                saveFileDialog.Filter = IOMonitorStrings.DlgMsgOpenFileFilter;
                 // The overwrite question is asked by btnOK_Click instead, so it is not asked twice.
-                _openFile.OverwritePrompt = false;
-                _openFile.Title = IOMonitorStrings.DlgMsgLogToFile;
+                saveFileDialog.OverwritePrompt = false;
+                saveFileDialog.Title = IOMonitorStrings.DlgMsgLogToFile;
                 // A saved log path with no backslash leaves InitialDirectory empty, the dialog's default.
-                _openFile.InitialDirectory = m_settings.LogFile.Substring(0, Math.Max(0, m_settings.LogFile.LastIndexOf("\\")));
-                _openFile.RestoreDirectory = true;
-                _openFile.ValidateNames = true;
-                if (_openFile.ShowDialog() == DialogResult.OK)
+                saveFileDialog.InitialDirectory = m_settings.LogFile.Substring(0, Math.Max(0, m_settings.LogFile.LastIndexOf("\\")));
+                saveFileDialog.RestoreDirectory = true;
+                saveFileDialog.ValidateNames = true;
+                if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    txtFilePath.Text = _openFile.FileName;
+                    txtFilePath.Text = saveFileDialog.FileName;
                 }
             }
         }
