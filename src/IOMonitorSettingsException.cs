@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Runtime.Serialization;   // SerializationInfo, StreamingContext
 
 
@@ -85,8 +84,7 @@ namespace Agilent.TMFramework.InstrumentIO.Tracing
             // available then too.
             get
             {
-                var sb = new StringBuilder( (string)base.Data["message"] );
-                return sb.ToString();
+                return (string)base.Data["message"] ?? String.Empty;
             }
         }
         #endregion
